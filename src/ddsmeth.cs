@@ -51,24 +51,24 @@ namespace ddsconvert
             List<byte> dds_out = new List<byte>();
             byte[] replacement_bytes = System.IO.File.ReadAllBytes(inputfile);
             List<int> replacement_byte_positions = new List<int>();
-            // The count is a byte, so a run longer than 255 wraps past zero and its record holds
-            // the wrapped count.
-            byte sequential_num = 1;
+            // The count is a byte, so a run closes at 255 and the next byte starts a new one.
+            byte sequential_num = 0;
             byte last_byte = 0x0;
 
 
-            for (int i = 0; i < replacement_bytes.Length; i++)
+            // One step past the end reads as a byte unlike the last, so the final run closes as any
+            // other does.
+            for (int i = 0; i <= replacement_bytes.Length; i++)
             {
-                byte tempbyte = replacement_bytes[i];
-                // The previous byte starts at zero, so leading zeros count as a run from the first
-                // byte on.
+                byte tempbyte = i < replacement_bytes.Length ? replacement_bytes[i] : (byte)~last_byte;
+                // The previous byte starts at zero with an empty run, so leading zeros count as a run
+                // from the first byte on.
                 if(tempbyte == last_byte)
                 {
                     sequential_num++;
                 }
-                // The last index also flushes, since no differing byte follows to close the final
-                // run.
-                if (tempbyte != last_byte || i == replacement_bytes.Length-1)
+                // A run of 255 also flushes, since its count holds no more.
+                if (tempbyte != last_byte || sequential_num == 255)
                 {
                     if (sequential_num >= 3)
                     {
@@ -76,11 +76,10 @@ namespace ddsconvert
                         byte_compr.byte_value = last_byte;
                         byte_compr.num_bytes = sequential_num;
                         bytes_compressed.Add(byte_compr);
-                        if (i != replacement_bytes.Length - 1)
+                        if (tempbyte != last_byte)
                         {
-                            // The run ended before i, so it began sequential_num bytes earlier. On
-                            // the last byte, a matching i is itself part of the run, hence the
-                            // extra one.
+                            // The run ended before i, so it began sequential_num bytes earlier. At
+                            // 255, a matching i is itself part of the run, hence the extra one.
                             replacement_byte_positions.Add(i - sequential_num);
                         }
                         else
@@ -90,13 +89,13 @@ namespace ddsconvert
                         
                         
                     }
-                    else if(last_byte ==0 &&  i > 1)
+                    else if(last_byte ==0 &&  sequential_num > 0)
                     {
                         byte_compressed byte_compr = new byte_compressed();
                         byte_compr.byte_value = last_byte;
                         byte_compr.num_bytes = sequential_num;
                         bytes_compressed.Add(byte_compr);
-                        if (i != replacement_bytes.Length - 1)
+                        if (tempbyte != last_byte)
                         {
                             replacement_byte_positions.Add(i - sequential_num);
                         } 
@@ -106,8 +105,9 @@ namespace ddsconvert
                         }
 
                     }
-                    // Resets for the new run, which already holds the current byte.
-                    sequential_num = 1;
+                    // Resets for the new run, which already holds the current byte unless that byte
+                    // closed a run of 255.
+                    sequential_num = (byte)(tempbyte == last_byte ? 0 : 1);
                 }
                 last_byte = tempbyte;
 

@@ -1,0 +1,43 @@
+using System.IO;
+using System.Linq;
+using Xunit;
+using static ddsconvert.ddsmeth;
+
+namespace ddsconvert.Tests
+{
+    public class ddsmethTests
+    {
+        public static TheoryData<byte[]> inputs = new TheoryData<byte[]>
+        {
+            // A run just before a different last byte.
+            new byte[] { 0x41, 0x42, 0x5B, 0x5B, 0x5B, 0xFF },
+            // A lone zero as the last byte.
+            new byte[] { 0x41, 0x42, 0x00 },
+            // Leading zeros, then zeros inside and at the end.
+            new byte[] { 0x00, 0x00, 0x00, 0x00, 0x41, 0x42, 0x00, 0x00, 0x00, 0x43, 0x00 },
+            // Runs longer than a count byte holds.
+            Enumerable.Repeat((byte)0x00, 300).Append((byte)0x41).ToArray(),
+            Enumerable.Repeat((byte)0x41, 300).Append((byte)0x42).ToArray(),
+            new byte[0],
+        };
+
+        [Theory]
+        [MemberData(nameof(inputs))]
+        public void compress_then_decompress_gives_the_bytes_back(byte[] input)
+        {
+            string inputfile = Path.GetTempFileName();
+            string packedfile = Path.GetTempFileName();
+            try
+            {
+                File.WriteAllBytes(inputfile, input);
+                File.WriteAllBytes(packedfile, compress_dds(inputfile));
+                Assert.Equal(input, decompress_dds(packedfile));
+            }
+            finally
+            {
+                File.Delete(inputfile);
+                File.Delete(packedfile);
+            }
+        }
+    }
+}
