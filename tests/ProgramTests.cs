@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using Xunit;
 
@@ -10,7 +9,7 @@ namespace ddsconvert.Tests
         private static readonly byte[] packed = { 0x41, 0x42, 0x00, 0x43, 0x04, 0x44, 0x44, 0x00, 0x45, 0x06, 0x46, 0x47 };
 
         // Runs the program as a user would, through its entry point with the typed arguments.
-        private static byte[] run(string direction, byte[] input)
+        internal static byte[] run(string direction, byte[] input)
         {
             string inputfile = Path.GetTempFileName();
             string outputfile = Path.GetTempFileName();

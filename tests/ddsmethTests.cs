@@ -1,7 +1,5 @@
-using System.IO;
 using System.Linq;
 using Xunit;
-using static ddsconvert.ddsmeth;
 
 namespace ddsconvert.Tests
 {
@@ -25,19 +23,7 @@ namespace ddsconvert.Tests
         [MemberData(nameof(inputs))]
         public void compress_then_decompress_gives_the_bytes_back(byte[] input)
         {
-            string inputfile = Path.GetTempFileName();
-            string packedfile = Path.GetTempFileName();
-            try
-            {
-                File.WriteAllBytes(inputfile, input);
-                File.WriteAllBytes(packedfile, compress_dds(inputfile));
-                Assert.Equal(input, decompress_dds(packedfile));
-            }
-            finally
-            {
-                File.Delete(inputfile);
-                File.Delete(packedfile);
-            }
+            Assert.Equal(input, ProgramTests.run("-decompress", ProgramTests.run("-compress", input)));
         }
     }
 }
