@@ -11,6 +11,8 @@ namespace ddsconvert.Tests
             new byte[] { 0x41, 0x42, 0x5B, 0x5B, 0x5B, 0xFF },
             // A lone zero as the last byte.
             new byte[] { 0x41, 0x42, 0x00 },
+            // A lone zero just before a different last byte.
+            new byte[] { 0x41, 0x00, 0x42 },
             // Leading zeros, then zeros inside and at the end.
             new byte[] { 0x00, 0x00, 0x00, 0x00, 0x41, 0x42, 0x00, 0x00, 0x00, 0x43, 0x00 },
             // Runs longer than a count byte holds.
