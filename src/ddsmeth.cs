@@ -61,8 +61,8 @@ namespace ddsconvert
             for (int i = 0; i <= replacement_bytes.Length; i++)
             {
                 byte tempbyte = i < replacement_bytes.Length ? replacement_bytes[i] : (byte)~last_byte;
-                // The previous byte starts at zero with an empty run, so leading zeros count as a run
-                // from the first byte on.
+                // The previous byte starts at zero, so leading zeros count as a run from the first
+                // byte on.
                 if(tempbyte == last_byte)
                 {
                     sequential_num++;
