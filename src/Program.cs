@@ -24,16 +24,16 @@ namespace ddsconvert
                 {
                     case "-compress":
                         // With one element, Path.Combine returns that path unchanged.
-                        inputfile = Path.Combine(new string[] { args[i + 1] });
+                        inputfile = Path.Combine(args[i + 1]);
                         convert = 1;
                         break;
                     // The last direction switch on the command line wins.
                     case "-decompress":
-                        inputfile = Path.Combine(new string[] { args[i + 1] });
+                        inputfile = Path.Combine(args[i + 1]);
                         convert = 2;
                         break;
                     case "-output":
-                        outputfile = Path.Combine(new string[] { args[i + 1] });
+                        outputfile = Path.Combine(args[i + 1]);
                         break;
                     default:
                         break;
