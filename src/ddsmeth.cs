@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 
 namespace ddsconvert
 {
@@ -125,7 +124,7 @@ namespace ddsconvert
                     {
                         // Skips the run's input bytes, which the record replaces.
                         br.BaseStream.Position += bytes_compressed[cur_byte].num_bytes;
-                        dds_out.AddRange(bytes_compressed[cur_byte].ToArray().ToList());
+                        dds_out.AddRange(bytes_compressed[cur_byte].ToArray());
                         cur_byte++;
 
                     } else
